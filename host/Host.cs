@@ -42,7 +42,7 @@ public static class Host
             switch (words.FirstOrDefault())
             {
                 case "click": Active<Button>(rest)?.onClick.Invoke(); break;
-                case "slide": Active<Slider>(words[1]).value = Number(words[2]); break;
+                case "slide": Active<Slider>(words[1])?.value = Number(words[2]); break;
                 case "aim":
                     Vector3 v = Camera.main.WorldToViewportPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
                     Input.mousePosition = new Vector3(v.x * 1920, v.y * 1080, 0);
@@ -59,9 +59,9 @@ public static class Host
                 default: Console.WriteLine($"unknown command: {words[0]}"); break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
         {
-            Console.WriteLine($"usage: click NAME | slide NAME VALUE | aim X Y | hold | release | wait SECONDS | look | menu ITEM");
+            Console.WriteLine("usage: click NAME | slide NAME VALUE | aim X Y | hold | release | wait SECONDS | look | menu ITEM");
         }
         Engine.Step(Frame);
     }
@@ -86,7 +86,7 @@ public static class Host
                 {
                     Image image => $" alpha {image.color.a:0.00}",
                     Slider slider => $" value {slider.value.ToString(CultureInfo.InvariantCulture)}",
-                    LineRenderer line => " line" + string.Concat(line.points.Select(p => " " + (Vector2)p)),
+                    LineRenderer line => " line" + string.Concat(line.points.Select(p => " " + p)),
                     _ => ""
                 };
             Console.WriteLine(seen);

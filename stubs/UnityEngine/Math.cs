@@ -10,8 +10,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 right => new Vector2(1, 0);
-        public static Vector2 up => new Vector2(0, 1);
         internal float magnitude => Mathf.Sqrt(x * x + y * y);
         public Vector2 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
 
@@ -25,7 +23,6 @@ namespace UnityEngine
         internal static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static Vector2 Reflect(Vector2 direction, Vector2 normal) => direction - normal * (2 * Dot(direction, normal));
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-        public override string ToString() => ((Vector3)this).ToString();
     }
 
     public struct Vector3
@@ -33,7 +30,6 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 up => new Vector3(0, 1, 0);
         public Vector3 normalized
@@ -41,7 +37,7 @@ namespace UnityEngine
             get
             {
                 float m = Mathf.Sqrt(x * x + y * y + z * z);
-                return m > 1e-5f ? this * (1 / m) : zero;
+                return m > 1e-5f ? this * (1 / m) : new Vector3();
             }
         }
 
