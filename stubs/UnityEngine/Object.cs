@@ -51,8 +51,8 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             CopyTree(Root(original).transform, null, map);
-            foreach (Object o in map.Values.ToList())
-                for (Type type = o.GetType(); type != typeof(Component) && o is Component; type = type.BaseType)
+            foreach (Component o in map.Values.OfType<Component>().ToList())
+                for (Type type = o.GetType(); type != typeof(Component); type = type.BaseType)
                     foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (f.GetValue(o) is Object v && map.TryGetValue(v, out Object c))
                             f.SetValue(o, c);
