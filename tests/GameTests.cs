@@ -33,6 +33,12 @@ public class GameTests
 
     static float Alpha(int icon) => Find("Ammo" + icon).GetComponent<Image>().color.a;
 
+    static Vector3[] Patrol() => Enumerable.Range(0, 90).Select(_ =>
+    {
+        Do("wait 0");
+        return Find("Wall4").transform.position;
+    }).ToArray();
+
     int Count(string text) => output.ToString().Split('\n').Count(l => l.Contains(text));
 
     [Fact]
@@ -198,10 +204,10 @@ public class GameTests
         Do("click Start");
         Shoot(0, 4);
         Do("click Next");
-        float[] xs = Enumerable.Range(0, 90).Select(_ => { Do("wait 0"); return Find("Wall4").transform.position.x; }).ToArray();
+        float[] xs = Patrol().Select(p => p.x).ToArray();
         Assert.True(xs.Max() > 4.9f && xs.Max() < 5.2f && xs.Min() > 1.8f && xs.Last() < xs.Max());
         RoundManager.Instance.NextLevel();
-        float[] ys = Enumerable.Range(0, 90).Select(_ => { Do("wait 0"); return Find("Wall4").transform.position.y; }).ToArray();
+        float[] ys = Patrol().Select(p => p.y).ToArray();
         Assert.True(ys.Max() > 0.9f && ys.Max() < 1.2f && ys.Min() > -2.2f && ys.Last() < ys.Max());
     }
 

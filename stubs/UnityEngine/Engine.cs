@@ -19,7 +19,7 @@ namespace UnityEngine
         static int frame;
 
         static IEnumerable<MonoBehaviour> Behaviours(IEnumerable<GameObject> objects) =>
-            objects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
         internal static void Awake(IEnumerable<GameObject> objects)
         {

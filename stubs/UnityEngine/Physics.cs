@@ -97,8 +97,6 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D rb in Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
             {
-                if (rb.destroyed)
-                    continue;
                 if (rb.constraints == RigidbodyConstraints2D.None)
                     rb.transform.rotation = new Quaternion(rb.transform.rotation.degrees + rb.angularVelocity * deltaTime);
                 Vector2 move = rb.velocity * deltaTime;
