@@ -19,9 +19,13 @@ public class MoveObject : MonoBehaviour
 
         // Reverses once x leaves the range from startX to startX + range, so it patrols to the
         // right of its start. It may overshoot by a frame.
-        if (transform.position.x > startX + range || transform.position.x < startX)
+        if (transform.position.x > startX + range)
         {
-            direction *= -1f;
+            direction = -1f;
+        }
+        else if (transform.position.x < startX)
+        {
+            direction = 1f;
         }
     }
 }

@@ -19,9 +19,13 @@ public class MoveObjectY : MonoBehaviour
 
         // startX holds the starting y. The object reverses outside the range from start to start +
         // range, so it patrols above its start.
-        if (transform.position.y > startX + range || transform.position.y < startX)
+        if (transform.position.y > startX + range)
         {
-            direction *= -1f;
+            direction = -1f;
+        }
+        else if (transform.position.y < startX)
+        {
+            direction = 1f;
         }
     }
 }

@@ -92,8 +92,6 @@ public class PlayerDeathEffect : MonoBehaviour
 
         rb.velocity = Vector2.zero;
         rb.angularVelocity = 0f;
-        // It ends with FreezeRotation, not FreezeAll as in Awake, so position stays under physics
-        // after the first death.
-        rb.constraints = RigidbodyConstraints2D.FreezeRotation;
+        rb.constraints = RigidbodyConstraints2D.FreezeAll;
     }
 }

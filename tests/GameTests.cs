@@ -39,6 +39,17 @@ public class GameTests
         return Find("Wall4").transform.position;
     }).ToArray();
 
+    /// <summary>Runs long frames until the wall is past the top of its patrol, then short ones: it must turn back.</summary>
+    static bool TurnsBack(System.Func<Vector3, float> axis, float top)
+    {
+        while (axis(Find("Wall4").transform.position) <= top)
+            Engine.Step(0.1f);
+        float past = axis(Find("Wall4").transform.position);
+        for (int i = 0; i < 3; i++)
+            Engine.Step(0.001f);
+        return axis(Find("Wall4").transform.position) < past - 0.01f;
+    }
+
     int Count(string text) => output.ToString().Split('\n').Count(l => l.Contains(text));
 
     [Fact]
@@ -158,6 +169,8 @@ public class GameTests
         Do("click Retry");
         Assert.Null(Find("LosePanel"));
         Assert.Equal(1f, Alpha(3));
+        Do("wait 1");
+        Assert.Equal(RigidbodyConstraints2D.FreezeAll, Find("Player").GetComponent<Rigidbody2D>().constraints);
     }
 
     [Fact]
@@ -206,9 +219,11 @@ public class GameTests
         Do("click Next");
         float[] xs = Patrol().Select(p => p.x).ToArray();
         Assert.True(xs.Max() > 4.9f && xs.Max() < 5.2f && xs.Min() > 1.8f && xs.Last() < xs.Max());
+        Assert.True(TurnsBack(p => p.x, 5));
         RoundManager.Instance.NextLevel();
         float[] ys = Patrol().Select(p => p.y).ToArray();
         Assert.True(ys.Max() > 0.9f && ys.Max() < 1.2f && ys.Min() > -2.2f && ys.Last() < ys.Max());
+        Assert.True(TurnsBack(p => p.y, 1));
     }
 
     [Fact]
