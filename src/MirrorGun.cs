@@ -61,7 +61,7 @@ public class MirrorGun : MonoBehaviour
 
         Vector2 direction = (cursor - playerShootPoint.position).normalized;
 
-        Vector2 direction2 = new Vector2(-direction.x, direction.y);
+        Vector2 shadowDirection = new Vector2(-direction.x, direction.y);
 
         // Firing happens on release, so holding the button shows the trajectory first.
         if (Input.GetMouseButtonUp(0) && _canShoot)
@@ -71,7 +71,7 @@ public class MirrorGun : MonoBehaviour
 
             _canShoot = false;
 
-            Shoot(direction, direction2);
+            Shoot(direction, shadowDirection);
             AmmoManager.Instance.UseAmmo();
         }
 
